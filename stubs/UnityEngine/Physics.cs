@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: box physics. Colliders are boxes along the world axes around their
-// object's position; bodies fall, get pushed and stop at what they meet, and triggers report who
+// object's position; bodies fall, get pushed and stop at solid colliders they come to, and triggers report who
 // enters, stays and leaves.
 using System;
 using System.Collections.Generic;
@@ -57,6 +57,7 @@ namespace UnityEngine
 		public float mass = 1, drag;
 		public bool useGravity = true;
 		bool kinematic;
+		internal List<Collider> resting = new List<Collider>();
 
 		/// <summary>A kinematic body is moved only by scripts, and stands still.</summary>
 		public bool isKinematic
@@ -129,7 +130,10 @@ namespace UnityEngine
 			return hit.collider != null;
 		}
 
-		/// <summary>One step: bodies move, then collisions and triggers are reported to both sides.</summary>
+		/// <summary>
+		/// One step: bodies move and stop at solid colliders they come to, then triggers are reported,
+		/// each to both sides.
+		/// </summary>
 		internal static void Step(float m_dt)
 		{
 			foreach (Rigidbody b in Engine.All<Rigidbody>().Where(b => !b.isKinematic))
@@ -145,27 +149,33 @@ namespace UnityEngine
 						b.velocity = b.velocity + (d.normalized * (j.spring * (d.magnitude - j.maxDistance)) - b.velocity * j.damper) * (m_dt / b.mass);
 				}
 				b.velocity = b.velocity * Math.Max(0, 1 - b.drag * m_dt);
-				b.transform.position = b.transform.position + b.velocity * m_dt;
+				Collider own = b.collider;
+				List<Collider> before = own == null || own.isTrigger ? null : Solids().Where(c => c != own && own.Overlaps(c)).ToList();
+				Vector3 from = b.transform.position;
+				b.transform.position = from + b.velocity * m_dt;
+				List<Collider> hits = before == null ? new List<Collider>() : Solids().Where(c => c != own && !before.Contains(c) && own.Overlaps(c)).ToList();
+				if (hits.Count > 0)
+				{
+					b.transform.position = from;
+					b.velocity = Vector3.zero;
+					foreach (Collider c in hits.Where(c => !b.resting.Contains(c)))
+					{
+						Engine.SendMessage(b.gameObject, "OnCollisionEnter", new Collision { gameObject = c.gameObject });
+						Engine.SendMessage(c.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+					}
+				}
+				b.resting = hits;
 			}
 			List<Collider> all = Engine.All<Collider>().ToList();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
 				for (int k = i + 1; k < all.Count; k++)
-				{
-					Collider a = all[i], c = all[k];
-					Rigidbody ra = a.rigidbody, rc = c.rigidbody;
-					bool trigger = a.isTrigger || c.isTrigger;
-					if ((trigger || ra != null || rc != null) && a.Overlaps(c))
-						now.Add(Tuple.Create(a, c));
-				}
+					if ((all[i].isTrigger || all[k].isTrigger) && all[i].Overlaps(all[k]))
+						now.Add(Tuple.Create(all[i], all[k]));
 			foreach (Tuple<Collider, Collider> p in now)
-			{
-				if (p.Item1.isTrigger || p.Item2.isTrigger)
-					Both(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
-				else if (!touching.Contains(p))
-					Hit(p.Item1, p.Item2);
-			}
-			foreach (Tuple<Collider, Collider> p in touching.Where(p => !now.Contains(p) && p.Item1.gameObject.active && p.Item2.gameObject.active && (p.Item1.isTrigger || p.Item2.isTrigger)))
+				Both(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+			// Leaving is reported while both are there; a part turned off or removed just drops out.
+			foreach (Tuple<Collider, Collider> p in touching.Where(p => !now.Contains(p) && all.Contains(p.Item1) && all.Contains(p.Item2)))
 				Both(p, "OnTriggerExit");
 			touching = now;
 		}
@@ -174,18 +184,6 @@ namespace UnityEngine
 		{
 			Engine.SendMessage(p.Item1.gameObject, message, p.Item2);
 			Engine.SendMessage(p.Item2.gameObject, message, p.Item1);
-		}
-
-		/// <summary>A moving body that meets a solid collider stops there, and both are told.</summary>
-		static void Hit(Collider a, Collider c)
-		{
-			Rigidbody ra = a.rigidbody, rc = c.rigidbody;
-			if ((ra == null || ra.isKinematic) && (rc == null || rc.isKinematic))
-				return;
-			foreach (Rigidbody r in new[] { ra, rc }.Where(r => r != null && !r.isKinematic))
-				r.velocity = Vector3.zero;
-			Engine.SendMessage(a.gameObject, "OnCollisionEnter", new Collision { gameObject = c.gameObject });
-			Engine.SendMessage(c.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
 		}
 	}
 }
