@@ -60,7 +60,8 @@ public static class Program
 				f.from = Camera.main.WorldToScreenPoint(p);
 				f.to = n.Length == 3 ? Camera.main.WorldToScreenPoint(p + new Vector3(n[1], n[2], 0)) : f.from;
 				fingers.Add(f);
-				seconds = Math.Max(seconds, f.seconds + Step);
+				// The finger lifts, and is gone for a frame before the next line.
+				seconds = Math.Max(seconds, f.seconds + 2 * Step);
 			}
 			else
 				return "cannot read: " + part.Trim() + " (tap NAME, hold NAME SECONDS [DX DY], wait SECONDS, back; joined by ' + ')";
@@ -68,12 +69,12 @@ public static class Program
 		for (int frame = 0; frame * Step < seconds || frame == 0; frame++)
 		{
 			float t = frame * Step;
-			Input.touches = fingers.Select((f, i) => new { f, i }).Where(x => t <= x.f.seconds + 1e-4f).Select(x => new Touch
+			Input.touches = fingers.Select((f, i) => new Touch
 			{
-				fingerId = x.i,
-				position = Lerp(x.f.from, x.f.to, Math.Min(1, t / Math.Min(Slide, x.f.seconds))),
-				phase = frame == 0 ? TouchPhase.Began : t + Step > x.f.seconds + 1e-4f ? TouchPhase.Ended : t <= Slide && x.f.to.x != x.f.from.x || x.f.to.y != x.f.from.y && t <= Slide ? TouchPhase.Moved : TouchPhase.Stationary
-			}).ToList();
+				fingerId = i,
+				position = Lerp(f.from, f.to, Math.Min(1, t / Math.Min(Slide, f.seconds))),
+				phase = frame == 0 ? TouchPhase.Began : t + Step > f.seconds + 1e-4f ? TouchPhase.Ended : t <= Slide && f.to != f.from ? TouchPhase.Moved : TouchPhase.Stationary
+			}).Where((x, i) => t <= fingers[i].seconds + 1e-4f).ToList();
 			Input.keys.Clear();
 			if (back && frame == 0)
 				Input.keys.Add(KeyCode.Escape);
@@ -104,6 +105,6 @@ public static class Program
 			lines.Add("giant " + t.name + ": " + t.transform.position + " " + t.animation.playing + (t.deadFlg ? " down" : ""));
 		lines.AddRange(Engine.errors.Skip(errorsSeen).Select(e => "error: " + e.Split('\n')[0]));
 		errorsSeen = Engine.errors.Count;
-		return string.Join("\n", lines);
+		return string.Join("\n", lines) + "\n";
 	}
 }

@@ -20,12 +20,15 @@ public static class Play
 		Application.LoadLevel(level);
 		Engine.Step(Program.Step);
 		Assert.Equal(level, Application.loadedLevelName);
+		Program.Screen();
 	}
 
 	/// <summary>Runs typed lines and returns the last screen.</summary>
 	public static string Run(params string[] lines)
 	{
-		string screen = lines.Select(Program.Run).LastOrDefault();
+		string screen = null;
+		foreach (string line in lines)
+			screen = Program.Run(line);
 		Assert.Empty(Engine.errors);
 		return screen;
 	}
