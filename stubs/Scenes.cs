@@ -219,9 +219,9 @@ public static class Scenes
 		Add<ConTitanWark>(Box(Obj("back", new Vector3(0, h / 2, 0), root), new Vector3(h / 3, h, h / 3), true));
 		Animation a = Add<Animation>(root);
 		Vector3 ground = new Vector3(0, 1 - h / 2, reach);
-		a.AddClip("asimoto", 1.5f, hand.transform, ground - hand.transform.localPosition);
-		a.AddClip("tyuudan", 1.5f, hand.transform, new Vector3(-h / 4, -h / 4, reach));
-		a.AddClip("joudan", 1.5f, hand.transform, new Vector3(-h / 4, 0, reach));
+		a.AddClip("asimoto", 3, hand.transform, ground - hand.transform.localPosition);
+		a.AddClip("tyuudan", 3, hand.transform, new Vector3(-h / 4, -h / 4, reach));
+		a.AddClip("joudan", 3, hand.transform, new Vector3(-h / 4, 0, reach));
 		a.AddClip("maepaku", 1.2f, head.transform, new Vector3(0, 1 - h * 0.95f, reach));
 		a.AddClip("uepaku", 1.2f, head.transform, new Vector3(0, 1 - h * 0.95f, reach));
 		a.AddClip("humituke", 1.2f, foot.transform, new Vector3(0, -0.5f, reach - h / 6));
