@@ -50,7 +50,7 @@ public static class Program
 				back = true;
 			else if (w.Length == 2 && w[0] == "wait" && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s))
 				seconds = Math.Max(seconds, s);
-			else if ((w.Length == 2 && w[0] == "tap") || (w[0] == "hold" && (n.Length == 1 || n.Length == 3) && !n.Any(float.IsNaN)))
+			else if ((w.Length == 2 && w[0] == "tap") || (w.Length > 2 && w[0] == "hold" && (n.Length == 1 || n.Length == 3) && !n.Any(float.IsNaN) && n[0] > 0))
 			{
 				GameObject g = GameObject.Find(w[1]);
 				if (g == null || g.layer != 8 || g.GetComponent(typeof(Collider)) == null)

@@ -92,6 +92,8 @@ public class PlayerTests
 		Assert.False(rk.hassya);
 		Assert.True(Vector3.Distance(wireB.position, PlayerPos) < 1);
 
+		Play.Stage(1, 1, ("lvWire", 4));
+		Assert.Equal(39, Play.Find<SpringJoint>("WireA").maxDistance);
 		Play.Player.transform.position = new Vector3(500, 1, -500);
 		Play.Run("wait 0.1");
 		Assert.Equal(200, PlayerPos.x);
