@@ -69,9 +69,8 @@ public static class Program
 		for (int frame = 0; frame * Step < seconds || frame == 0; frame++)
 		{
 			float t = frame * Step;
-			Input.touches = fingers.Select((f, i) => new Touch
+			Input.touches = fingers.Select(f => new Touch
 			{
-				fingerId = i,
 				position = Lerp(f.from, f.to, Math.Min(1, t / Math.Min(Slide, f.seconds))),
 				phase = frame == 0 ? TouchPhase.Began : t + Step > f.seconds + 1e-4f ? TouchPhase.Ended : t <= Slide && f.to != f.from ? TouchPhase.Moved : TouchPhase.Stationary
 			}).Where((x, i) => t <= fingers[i].seconds + 1e-4f).ToList();

@@ -60,7 +60,7 @@ public class ConTitan : MonoBehaviour {
 		Vector3 dir = playerPos.position - transform.position;
 		dir.y = 0;
 		transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(dir), rotSpeed);
-		// Within reach, one attack; its size over three is the reach.
+		// Within reach, a third of its size and 3 more, it attacks.
 		if(dir.magnitude < UnityScript.Lang.UnityBuiltins.parseInt(name) / 3 + 3){
 			attack();
 		}else{

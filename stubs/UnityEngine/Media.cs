@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default, Once, Loop }
+	public enum WrapMode { Default, Once }
 
 	public class AnimationState
 	{
@@ -173,7 +173,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}

@@ -54,7 +54,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1, drag;
+		public float drag;
 		public bool useGravity = true;
 		bool kinematic;
 		internal List<Collider> resting = new List<Collider>();
@@ -70,7 +70,7 @@ namespace UnityEngine
 		{
 			// One physics step's worth of the force, turned to the body's facing.
 			if (!kinematic)
-				velocity = velocity + transform.rotation * force * (Physics.fixedDeltaTime / mass);
+				velocity = velocity + transform.rotation * force * Physics.fixedDeltaTime;
 		}
 
 		public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
@@ -146,7 +146,7 @@ namespace UnityEngine
 					// Pulled back toward the connected body when farther than maxDistance.
 					Vector3 d = j.connectedBody.transform.position - b.transform.position;
 					if (d.magnitude > j.maxDistance)
-						b.velocity = b.velocity + (d.normalized * (j.spring * (d.magnitude - j.maxDistance)) - b.velocity * j.damper) * (m_dt / b.mass);
+						b.velocity = b.velocity + (d.normalized * (j.spring * (d.magnitude - j.maxDistance)) - b.velocity * j.damper) * m_dt;
 				}
 				b.velocity = b.velocity * Math.Max(0, 1 - b.drag * m_dt);
 				Collider own = b.collider;
