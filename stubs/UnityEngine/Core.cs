@@ -362,7 +362,10 @@ namespace UnityEngine
 			WaitForSeconds w = more ? routine.Current as WaitForSeconds : null;
 			resumeAt[routine] = Time.time + (w != null ? w.seconds : 0);
 			if (!more)
+			{
 				routines.RemoveAll(r => r.Value == routine);
+				resumeAt.Remove(routine);
+			}
 		}
 
 		/// <summary>Runs one frame of m_dt seconds.</summary>
@@ -401,6 +404,7 @@ namespace UnityEngine
 				g.destroyed = true;
 			objects.Clear();
 			routines.Clear();
+			resumeAt.Clear();
 			Physics.Clear();
 			Application.loadedLevelName = level;
 			Action build;
