@@ -309,7 +309,7 @@ public class ConChara2 : MonoBehaviour
         }
         yield return new WaitForSeconds(1.5f);
         curten.active = true;
-        // Fades the curtain in by 0.6 alpha per second of frame time, checked every 0.05 s.
+        // Fades the curtain in by 0.6 alpha per second of frame time, checked every frame.
         // Starting from zero alpha this takes about 1.7 s, then the scene changes.
         while (curten.renderer.material.color.a < 1)
         {
@@ -317,7 +317,7 @@ public class ConChara2 : MonoBehaviour
             Color c = curten.renderer.material.color;
             c.a = a;
             curten.renderer.material.color = c;
-            yield return new WaitForSeconds(0.05f);
+            yield return null;
         }
         sceneChange();
     }
