@@ -1,4 +1,4 @@
-// Jobs 14 to 18: losing, winning, the back key, the one start in 50 and effects.
+// Losing, winning, the back key, the one start in 50 and effects.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Jobs 8 to 12: slashing and downing giants, their behaviour, their hits and their grabs.
+// Slashing and downing giants, their behaviour, their hits and their grabs.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 1 to 3: the title, stage select and Customize, driven with touches as the start does.
+// The title, stage select and Customize, driven with touches as the start does.
 using UnityEngine;
 using Xunit;
 

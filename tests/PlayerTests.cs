@@ -1,4 +1,4 @@
-// Jobs 4 to 7 and 13: the player's pads, jump, attacks, wire and feet in a stage.
+// The player's pads, jump, attacks, wire and feet in a stage.
 using System;
 using UnityEngine;
 using Xunit;
