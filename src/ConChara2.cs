@@ -80,7 +80,7 @@ public class ConChara2 : MonoBehaviour
 
     public virtual void Awake()
     {
-        UnityEngine.Object.Instantiate((GameObject)Resources.Load("GUI_Group", typeof(GameObject)));
+        UnityEngine.Object.Instantiate(Resources.Load("GUI_Group", typeof(GameObject)));
         // With odd 1 in 50, mikasatan swaps in an alternate character and music; otherwise the
         // existing BGM object is kept so changeBgm can destroy it later.
         if (UnityEngine.Random.Range(1, 51) == 1)
@@ -474,11 +474,11 @@ public class ConChara2 : MonoBehaviour
         Destroy(bgm);
         if (life <= 0)
         {
-            UnityEngine.Object.Instantiate((GameObject)Resources.Load("BGM_lose", typeof(GameObject)));
+            UnityEngine.Object.Instantiate(Resources.Load("BGM_lose", typeof(GameObject)));
         }
         else
         {
-            UnityEngine.Object.Instantiate((GameObject)Resources.Load("BGM_win", typeof(GameObject)));
+            UnityEngine.Object.Instantiate(Resources.Load("BGM_win", typeof(GameObject)));
         }
     }
 
@@ -486,7 +486,7 @@ public class ConChara2 : MonoBehaviour
     {
         GameObject.FindGameObjectWithTag("Chara").SetActiveRecursively(false);
         GameObject go = null;
-        go = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("mikasanon", typeof(GameObject)));
+        go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("mikasanon", typeof(GameObject)));
         GameObject player = null;
         player = GameObject.FindGameObjectWithTag("Player");
         go.transform.parent = player.transform;
@@ -497,7 +497,7 @@ public class ConChara2 : MonoBehaviour
         go.transform.localRotation = x;
         ((SpringJoint)GameObject.Find("WireA").GetComponent(typeof(SpringJoint))).damper = 10f;
         Destroy(GameObject.Find("BGM"));
-        bgm = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("BGM_mikasatan2", typeof(GameObject)));
+        bgm = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BGM_mikasatan2", typeof(GameObject)));
     }
 
     public virtual void Main()

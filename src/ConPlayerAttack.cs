@@ -73,7 +73,7 @@ public class ConPlayerAttack : MonoBehaviour
         o = m_obj;
         // Walks up parent objects until one carries a ConTitan. The hit collider may belong to a
         // child part of the titan.
-        for (; (ConTitan)o.GetComponent(typeof(ConTitan)) == null; o = o.transform.parent.gameObject)
+        for (; o.GetComponent(typeof(ConTitan)) == null; o = o.transform.parent.gameObject)
         {
         }
         CTcash = (ConTitan)o.GetComponent(typeof(ConTitan));

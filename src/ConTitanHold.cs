@@ -98,7 +98,7 @@ public class ConTitanHold : MonoBehaviour {
 		// Only the "70" titan drops a Block where this part meets Ground, and only while it is
 		// alive.
 		if (thisTitan.name == "70" && c.gameObject.name == "Ground" && !((ConTitan)thisTitan.GetComponent (typeof(ConTitan))).deadFlg){
-			Instantiate((GameObject)Resources.Load("Block",typeof(GameObject)), transform.position, Quaternion.identity);
+			Instantiate(Resources.Load("Block",typeof(GameObject)), transform.position, Quaternion.identity);
 		}
 	}
 
@@ -185,9 +185,9 @@ public class ConTitanHold : MonoBehaviour {
 		thisTitan = gameObject;
 		
 		//無限ループ
-		while(((ConTitan)thisTitan.GetComponent(typeof(ConTitan))) == null){
+		while(thisTitan.GetComponent(typeof(ConTitan)) == null){
 			//2回目以降は、怪物を出しているチタンにアクセス
-			thisTitan = ((GameObject)((Transform)thisTitan.transform.parent).gameObject);
+			thisTitan = thisTitan.transform.parent.gameObject;
 		}
 	}
 

@@ -15,7 +15,7 @@ public class ConTitanWark : MonoBehaviour {
 	int changeTime;
 
 	public IEnumerator Start () {
-		titan = ((GameObject)((Transform)transform.parent).gameObject);
+		titan = transform.parent.gameObject;
 		parantPos = titan.transform;
 
 		

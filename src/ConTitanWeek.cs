@@ -63,7 +63,7 @@ public class ConTitanWeek : MonoBehaviour {
 
 				//出血エフェクト
 				GameObject obj = null;
-				obj = ((GameObject)Instantiate((GameObject)Resources.Load("blood2",typeof(GameObject)),transform.position,Quaternion.identity));
+				obj = (GameObject)Instantiate(Resources.Load("blood2",typeof(GameObject)),transform.position,Quaternion.identity);
 				//回転変更
 				Quaternion rot;
 				// Each quaternion component is zeroed one at a time, then the effect is turned 180
@@ -89,7 +89,7 @@ public class ConTitanWeek : MonoBehaviour {
 	//目線判定を切る
 	public void traceEnd(){
 		//目線判定を切る
-		CTHcash = ((ConTitanHead)((Transform)myTrans.parent).GetComponentInChildren(typeof(ConTitanHead)));
+		CTHcash = (ConTitanHead)myTrans.parent.GetComponentInChildren(typeof(ConTitanHead));
 		CTHcash.endFlg = true;
 	}
 	
@@ -100,9 +100,9 @@ public class ConTitanWeek : MonoBehaviour {
 		thisTitan = gameObject;
 		
 		//無限ループ
-		while(((ConTitan)thisTitan.GetComponent(typeof(ConTitan))) == null){
+		while(thisTitan.GetComponent(typeof(ConTitan)) == null){
 			//2回目以降は、怪物を出しているチタンにアクセス
-			thisTitan = ((GameObject)((Transform)thisTitan.transform.parent).gameObject);
+			thisTitan = thisTitan.transform.parent.gameObject;
 		}
 	}
 }

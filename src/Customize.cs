@@ -116,7 +116,7 @@ public class Customize : MonoBehaviour {
 	public void hitObj(){
 
 		//ボタンの名前を
-		string hitName = ((GameObject)hit.transform.gameObject).name;
+		string hitName = hit.transform.gameObject.name;
 
 		//体力が押された場合
 		if(hitName == "Bt_life"){
@@ -244,7 +244,7 @@ public class Customize : MonoBehaviour {
 		// the text assignment.
 		for(int i = 0, len = objs.Length;  i < len; i++){
 			mesh = ((TextMesh)objs[i].GetComponent("TextMesh"));
-			string unityTag = ((GameObject)objs[i].gameObject).name;
+			string unityTag = objs[i].name;
 			if(unityTag == "Text_point"){
 				mesh.text = point + "P";
 			}else if(unityTag == "Text_life"){

@@ -12,7 +12,7 @@ public class HeadTaceEria : MonoBehaviour {
 	//初期化
 	public void Start () {
 		// 親以下にアタッチされている「ConTitanHead」にアクセス
-		CTHcash = ((ConTitanHead)((Transform)((Transform)transform.parent).transform).GetComponentInChildren(typeof(ConTitanHead)));
+		CTHcash = (ConTitanHead)transform.parent.GetComponentInChildren(typeof(ConTitanHead));
 	}
 
 	//終了
