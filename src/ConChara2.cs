@@ -313,9 +313,8 @@ public class ConChara2 : MonoBehaviour
         // Starting from zero alpha this takes about 1.7 s, then the scene changes.
         while (curten.renderer.material.color.a < 1)
         {
-            float a = curten.renderer.material.color.a + 0.6f * Time.deltaTime;
             Color c = curten.renderer.material.color;
-            c.a = a;
+            c.a += 0.6f * Time.deltaTime;
             curten.renderer.material.color = c;
             yield return null;
         }
@@ -367,7 +366,7 @@ public class ConChara2 : MonoBehaviour
 
     public virtual bool isAttack()
     {
-        return (chara.animation.IsPlaying("attack") || chara.animation.IsPlaying("attack2") || chara.animation.IsPlaying("attack3") || chara.animation.IsPlaying("jumpAttack")) ? true : false;
+        return chara.animation.IsPlaying("attack") || chara.animation.IsPlaying("attack2") || chara.animation.IsPlaying("attack3") || chara.animation.IsPlaying("jumpAttack");
     }
 
     public virtual void searchAE()
@@ -448,11 +447,10 @@ public class ConChara2 : MonoBehaviour
         }
         else
         {
-            int a = 0;
             // The scene name is read as a stage number. clearStage only ever rises, because a
             // lower stage never overwrites a higher one.
             int c = UnityScript.Lang.UnityBuiltins.parseInt(Application.loadedLevelName);
-            a = PlayerPrefs.GetInt("clearStage", 0);
+            int a = PlayerPrefs.GetInt("clearStage", 0);
             if (a <= c)
             {
                 PlayerPrefs.SetInt("clearStage", c);
@@ -485,10 +483,8 @@ public class ConChara2 : MonoBehaviour
     public virtual void mikasatan()
     {
         GameObject.FindGameObjectWithTag("Chara").SetActiveRecursively(false);
-        GameObject go = null;
-        go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("mikasanon", typeof(GameObject)));
-        GameObject player = null;
-        player = GameObject.FindGameObjectWithTag("Player");
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("mikasanon", typeof(GameObject)));
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
         go.transform.parent = player.transform;
         go.transform.localPosition = Vector3.zero;
         Quaternion x = go.transform.localRotation;

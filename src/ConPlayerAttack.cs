@@ -69,8 +69,7 @@ public class ConPlayerAttack : MonoBehaviour
 
     public virtual void serachConTitan(GameObject m_obj)
     {
-        GameObject o = null;
-        o = m_obj;
+        GameObject o = m_obj;
         // Walks up parent objects until one carries a ConTitan. The hit collider may belong to a
         // child part of the titan.
         for (; o.GetComponent(typeof(ConTitan)) == null; o = o.transform.parent.gameObject)

@@ -161,19 +161,16 @@ public class ConTitanHold : MonoBehaviour {
 		// Vector3.
 		Vector3 size;
 		//m_xを受けて、xのサイズをm_xにする
-		float x = m_x;
 		size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-		size.x = x;
+		size.x = m_x;
 		((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
 
-		float y = m_y;
 		size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-		size.y = y;
+		size.y = m_y;
 		((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
 
-		float z = m_z;
 		size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-		size.z = z;
+		size.z = m_z;
 		((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
 	}
 	

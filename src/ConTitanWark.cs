@@ -53,19 +53,16 @@ public class ConTitanWark : MonoBehaviour {
 	public void colChange(GameObject m_obj, float m_x,float m_y,float m_z){
 		Vector3 size;
 		//m_xを受けて、xのサイズをm_xにする
-		float x = m_x;
 		size = ((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size;
-		size.x = x;
+		size.x = m_x;
 		((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size = size;
 
-		float y = m_y;
 		size = ((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size;
-		size.y = y;
+		size.y = m_y;
 		((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size = size;
 		
-		float z = m_z;
 		size = ((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size;
-		size.z = z;
+		size.z = m_z;
 		((BoxCollider)m_obj.GetComponent(typeof(BoxCollider))).size = size;
 	}
 }

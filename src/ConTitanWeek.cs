@@ -62,8 +62,7 @@ public class ConTitanWeek : MonoBehaviour {
 				}
 
 				//出血エフェクト
-				GameObject obj = null;
-				obj = (GameObject)Instantiate(Resources.Load("blood2",typeof(GameObject)),transform.position,Quaternion.identity);
+				GameObject obj = (GameObject)Instantiate(Resources.Load("blood2",typeof(GameObject)),transform.position,Quaternion.identity);
 				//回転変更
 				Quaternion rot;
 				// Each quaternion component is zeroed one at a time, then the effect is turned 180

@@ -239,12 +239,11 @@ public class Customize : MonoBehaviour {
 		TextMesh mesh = null;
 
 		//ここから
-		GameObject[] objs = m_objc;
 		// Each object found by tag is matched by name; an object with no TextMesh would throw at
 		// the text assignment.
-		for(int i = 0, len = objs.Length;  i < len; i++){
-			mesh = ((TextMesh)objs[i].GetComponent("TextMesh"));
-			string unityTag = objs[i].name;
+		for(int i = 0, len = m_objc.Length;  i < len; i++){
+			mesh = ((TextMesh)m_objc[i].GetComponent("TextMesh"));
+			string unityTag = m_objc[i].name;
 			if(unityTag == "Text_point"){
 				mesh.text = point + "P";
 			}else if(unityTag == "Text_life"){

@@ -181,7 +181,7 @@ public class RittaiKidou : MonoBehaviour {
 	}
 	
 	public bool isWireBkaisyuu(int m_eria){
-		return (Vector3.Distance(wireBPos.position,playerPos.position)>m_eria)? false : true;
+		return !(Vector3.Distance(wireBPos.position,playerPos.position)>m_eria);
 	}
 	/// <summary>
 	/// Resets every wire flag and clears the jump and wire inputs so a held button does not fire
@@ -228,7 +228,7 @@ public class RittaiKidou : MonoBehaviour {
 	}
 	
 	public bool WallName(string m_name){
-		return (m_name=="WallInCubeB" || m_name=="WallInCubeF" || m_name=="WallInCubeR"|| m_name=="WallInCubeL")? true : false;
+		return m_name=="WallInCubeB" || m_name=="WallInCubeF" || m_name=="WallInCubeR"|| m_name=="WallInCubeL";
 	}
 	
 	
