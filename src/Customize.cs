@@ -243,44 +243,44 @@ public class Customize : MonoBehaviour {
 		// the text assignment.
 		for(int i = 0, len = m_objc.Length;  i < len; i++){
 			mesh = ((TextMesh)m_objc[i].GetComponent("TextMesh"));
-			string unityTag = m_objc[i].name;
-			if(unityTag == "Text_point"){
+			string objName = m_objc[i].name;
+			if(objName == "Text_point"){
 				mesh.text = point + "P";
-			}else if(unityTag == "Text_life"){
+			}else if(objName == "Text_life"){
 				mesh.text  = "LIFE Lv." +  lvLife;
-			}else if(unityTag == "Text_attack"){
+			}else if(objName == "Text_attack"){
 				mesh.text = "ATTACK Lv." +  lvAtk;
-			}else if(unityTag == "Text_speed"){
+			}else if(objName == "Text_speed"){
 				mesh.text = "SPEED Lv." +  lvSpeed;
-			}else if(unityTag == "Text_jump"){
+			}else if(objName == "Text_jump"){
 				mesh.text = "JUMP Lv." +  lvJump;
-			}else if(unityTag == "Text_wire"){
+			}else if(objName == "Text_wire"){
 				mesh.text = "WIRE Lv." +  lvWire;
-			}else if(unityTag == "Point_life"){
+			}else if(objName == "Point_life"){
 				if(isParamMax(lvLife, maxLife)){
 					mesh.text = "-";
 				}else{
 					mesh.text = ptLife +  "P";
 				}
-			}else if(unityTag == "Point_attack"){
+			}else if(objName == "Point_attack"){
 				if(isParamMax(lvAtk, maxAtk)){
 					mesh.text = "-";
 				}else{
 					mesh.text = ptAtk +  "P";
 				}
-			}else if(unityTag == "Point_speed"){
+			}else if(objName == "Point_speed"){
 				if(isParamMax(lvSpeed, maxSpeed)){
 					mesh.text = "-";
 				}else{
 					mesh.text = ptSpeed +  "P";
 				}
-			}else if(unityTag == "Point_jump"){
+			}else if(objName == "Point_jump"){
 				if(isParamMax(lvJump, maxJump)){
 					mesh.text = "-";
 				}else{
 					mesh.text = ptJump +  "P";
 				}
-			}else if(unityTag == "Point_wire"){
+			}else if(objName == "Point_wire"){
 				if(isParamMax(lvWire, maxWire)){
 					mesh.text = "-";
 				}else{
@@ -297,22 +297,22 @@ public class Customize : MonoBehaviour {
 	//値１　＝　指定のパラメータのポイントを持っているか
 	//値２　＝　指定のパラメータのポイント
 	//更新する物　＝　指定のパラメータのレベル
-	public void paramUp(int m_v1,int m_v2,string m_up){
+	public void paramUp(int m_point,int m_pt,string m_key){
 
 		//引数で送られて来た指定のパラメータのレベルの値
-		int oldLv = PlayerPrefs.GetInt(m_up);
+		int oldLv = PlayerPrefs.GetInt(m_key);
 
 		//値１と、値２を比べて、＝か、＞＝ならば
-		if(m_v1 >= m_v2){
+		if(m_point >= m_pt){
 
 			//SEを再生する
 			se_up.Play();
 
 			//ステータスの値を変更して
-			PlayerPrefs.SetInt("point",point - m_v2);
+			PlayerPrefs.SetInt("point",point - m_pt);
 
 			//指定したパラメータ
-			PlayerPrefs.SetInt(m_up,oldLv +1);
+			PlayerPrefs.SetInt(m_key,oldLv +1);
 			// Reloading the scene makes init re-read the points, levels and costs, so none are
 			// updated in memory here.
 			Application.LoadLevel("edit");

@@ -78,9 +78,9 @@ public class SelectStage : MonoBehaviour {
 		// names must be integers.
 		int lv = PlayerPrefs.GetInt("clearStage",0)+1;
 		stage = GameObject.FindGameObjectsWithTag("Bile");
-		foreach (GameObject ua in stage)
-			if(lv<int.Parse(ua.gameObject.name))
-				ua.SetActiveRecursively(false);	//子の有効もする
+		foreach (GameObject obj in stage)
+			if(lv<int.Parse(obj.name))
+				obj.SetActiveRecursively(false);	//子の有効もする
 		// The second stage page unlocks once 24 stages are cleared.
 		if(lv<25)
 			GameObject.Find("GUI_lv2").active = false;
