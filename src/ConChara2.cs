@@ -66,7 +66,7 @@ public class ConChara2 : MonoBehaviour
 
     public int point;
 
-    private int atlLv;
+    private int lvAtk;
 
     private GameObject bgm;
 
@@ -75,7 +75,7 @@ public class ConChara2 : MonoBehaviour
         attackLag = 0.01f;
         loopFlg = true;
         life = 20;
-        atlLv = 1;
+        lvAtk = 1;
     }
 
     public virtual void Awake()
@@ -197,7 +197,7 @@ public class ConChara2 : MonoBehaviour
                         {
                             StartCoroutine(AEcon("jumpAttack", true, true));
                         }
-                        else if (chara.animation.IsPlaying("attack2") && atlLv > 2)
+                        else if (chara.animation.IsPlaying("attack2") && lvAtk > 2)
                         {
                             StartCoroutine(AEcon("attack3", true, true));
                             chara.animation.CrossFadeQueued("idol");
@@ -207,7 +207,7 @@ public class ConChara2 : MonoBehaviour
                             attackLag = chara.animation["attack3"].length * 0.5f;
                             attackLagFlg = true;
                         }
-                        else if (chara.animation.IsPlaying("attack") && atlLv > 1)
+                        else if (chara.animation.IsPlaying("attack") && lvAtk > 1)
                         {
                             StartCoroutine(AEcon("attack2", false, true));
                             chara.animation.CrossFadeQueued("idol");
@@ -313,9 +313,9 @@ public class ConChara2 : MonoBehaviour
         // Starting from zero alpha this takes about 1.7 s, then the scene changes.
         while (curten.renderer.material.color.a < 1)
         {
-            Color c = curten.renderer.material.color;
-            c.a += 0.6f * Time.deltaTime;
-            curten.renderer.material.color = c;
+            Color color = curten.renderer.material.color;
+            color.a += 0.6f * Time.deltaTime;
+            curten.renderer.material.color = color;
             yield return null;
         }
         sceneChange();
@@ -340,27 +340,27 @@ public class ConChara2 : MonoBehaviour
         // snapped to the edge.
         if (!(hit.transform.position.y > m_offset.y - m_max))
         {
-            Vector3 c = hit.transform.position;
-            c.y = m_offset.y - m_max;
-            hit.transform.position = c;
+            Vector3 pos = hit.transform.position;
+            pos.y = m_offset.y - m_max;
+            hit.transform.position = pos;
         }
         if (!(hit.transform.position.y < m_offset.y + m_max))
         {
-            Vector3 x = hit.transform.position;
-            x.y = m_offset.y + m_max;
-            hit.transform.position = x;
+            Vector3 pos = hit.transform.position;
+            pos.y = m_offset.y + m_max;
+            hit.transform.position = pos;
         }
         if (!(hit.transform.position.x > m_offset.x - m_max))
         {
-            Vector3 z = hit.transform.position;
-            z.x = m_offset.x - m_max;
-            hit.transform.position = z;
+            Vector3 pos = hit.transform.position;
+            pos.x = m_offset.x - m_max;
+            hit.transform.position = pos;
         }
         if (!(hit.transform.position.x < m_offset.x + m_max))
         {
-            Vector3 by = hit.transform.position;
-            by.x = m_offset.x + m_max;
-            hit.transform.position = by;
+            Vector3 pos = hit.transform.position;
+            pos.x = m_offset.x + m_max;
+            hit.transform.position = pos;
         }
     }
 
@@ -449,11 +449,11 @@ public class ConChara2 : MonoBehaviour
         {
             // The scene name is read as a stage number. clearStage only ever rises, because a
             // lower stage never overwrites a higher one.
-            int c = UnityScript.Lang.UnityBuiltins.parseInt(Application.loadedLevelName);
-            int a = PlayerPrefs.GetInt("clearStage", 0);
-            if (a <= c)
+            int stage = UnityScript.Lang.UnityBuiltins.parseInt(Application.loadedLevelName);
+            int clearStage = PlayerPrefs.GetInt("clearStage", 0);
+            if (clearStage <= stage)
             {
-                PlayerPrefs.SetInt("clearStage", c);
+                PlayerPrefs.SetInt("clearStage", stage);
             }
             PlayerPrefs.SetInt("point", point + PlayerPrefs.GetInt("point", 0));
             Application.LoadLevel("edit");
@@ -464,7 +464,7 @@ public class ConChara2 : MonoBehaviour
     {
         // Each life level above 1 adds 10 to the base of 20, so level 3 gives 40.
         life = 20 + (PlayerPrefs.GetInt("lvLife", 1) - 1) * 10;
-        atlLv = PlayerPrefs.GetInt("lvAtk", 1);
+        lvAtk = PlayerPrefs.GetInt("lvAtk", 1);
     }
 
     public virtual void changeBgm()
@@ -487,10 +487,10 @@ public class ConChara2 : MonoBehaviour
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         go.transform.parent = player.transform;
         go.transform.localPosition = Vector3.zero;
-        Quaternion x = go.transform.localRotation;
+        Quaternion rot = go.transform.localRotation;
         // Only the y component of the rotation quaternion is zeroed, and w is left unchanged.
-        x.y = 0;
-        go.transform.localRotation = x;
+        rot.y = 0;
+        go.transform.localRotation = rot;
         ((SpringJoint)GameObject.Find("WireA").GetComponent(typeof(SpringJoint))).damper = 10f;
         Destroy(GameObject.Find("BGM"));
         bgm = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BGM_mikasatan2", typeof(GameObject)));

@@ -6,25 +6,25 @@ public class ConPlayerAttack : MonoBehaviour
 {
     private ConTitan CTcash;
     public AudioSource se_zangeki1;
-    private int atlLv;
+    private int lvAtk;
 
     public ConPlayerAttack()
     {
-        atlLv = 1;
+        lvAtk = 1;
     }
 
     public virtual void Start()
     {
-        atlLv = PlayerPrefs.GetInt("lvAtk", 1);
+        lvAtk = PlayerPrefs.GetInt("lvAtk", 1);
         // Sets the hitbox size by attack level: level 3 or higher gets the largest box, level 2 a
         // medium one, and level 1 the base size.
-        if (atlLv > 2)
+        if (lvAtk > 2)
         {
             colChange(0.5f, 0.4f, 1.2f);
         }
         else
         {
-            if (atlLv > 1)
+            if (lvAtk > 1)
             {
                 colChange(0.4f, 0.3f, 1.1f);
             }
@@ -81,15 +81,15 @@ public class ConPlayerAttack : MonoBehaviour
     public virtual void colChange(float m_x, float m_y, float m_z)
     {
         // Size is read back and written once per axis, since the Vector3 returned is a copy.
-        Vector3 c = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-        c.x = m_x;
-        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = c;
-        Vector3 x = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-        x.y = m_y;
-        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = x;
-        Vector3 z = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
-        z.z = m_z;
-        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = z;
+        Vector3 size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
+        size.x = m_x;
+        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
+        size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
+        size.y = m_y;
+        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
+        size = ((BoxCollider)GetComponent(typeof(BoxCollider))).size;
+        size.z = m_z;
+        ((BoxCollider)GetComponent(typeof(BoxCollider))).size = size;
     }
 
     public virtual void Main()
